@@ -1,0 +1,7 @@
+namespace EvreTix.Model
+{
+    public class M_MultiNode
+    {
+        public int N_ItemID { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace EvreTix.Model
+{
+    public class ZLEnum
+    {
+        public enum LogCategory
+        {
+            Act
+        }
+    }
+}
