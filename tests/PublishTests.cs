@@ -35,7 +35,7 @@ namespace EvreTix.Tests
             File.Delete(home);
             site.Add(1, "txtTitle", "不生成");
             Assert.False(File.Exists(home));
-            Assert.False(Directory.Exists(Path.Combine(site.Root, "news/index.html")));
+            Assert.False(File.Exists(Path.Combine(site.Root, "news/index.html")));
         }
 
         [Fact]
