@@ -22,16 +22,16 @@ namespace EvreTix.Framework.Noebe.Jsons.WebControls
             JavaScriptSerializer json = new JavaScriptSerializer();
             object[] args = json.Deserialize<object[]>(Page.Request.Form["EvreTixAjaxArgs"] ?? "[]");
             MethodInfo method = Page.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance);
+            ParameterInfo[] parameters = method == null ? null : method.GetParameters();
             Page.Response.Clear();
             Page.Response.ContentType = "application/json";
-            if (method == null || method.DeclaringType.Assembly != GetType().Assembly || method.GetParameters().Length != args.Length)
+            if (method == null || method.DeclaringType.Assembly != GetType().Assembly || parameters.Length != args.Length)
             {
                 Page.Response.StatusCode = 400;
                 Page.Response.Write(json.Serialize(new { error = "页面没有可调用的方法:" + name }));
             }
             else
             {
-                ParameterInfo[] parameters = method.GetParameters();
                 for (int i = 0; i < args.Length; i++)
                 {
                     args[i] = Convert.ChangeType(args[i], parameters[i].ParameterType);
