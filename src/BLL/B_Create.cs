@@ -35,12 +35,13 @@ namespace EvreTix.BLL
             {
                 return;
             }
+            string extension = extensions[node.ListPageHtmlEx];
             StringBuilder sb = new StringBuilder("<ul>");
             foreach (DataRow dr in DBHelper.Table("select GeneralID,Title from CommonModel where NodeID=@p0 order by GeneralID desc", node.NodeID).Rows)
             {
-                sb.Append("<li><a href='" + dr["GeneralID"] + extensions[node.ListPageHtmlEx] + "'>" + HttpUtility.HtmlEncode(dr["Title"]) + "</a></li>");
+                sb.Append("<li><a href='" + dr["GeneralID"] + extension + "'>" + HttpUtility.HtmlEncode(dr["Title"]) + "</a></li>");
             }
-            Write(node.NodeDir + "/index" + extensions[node.ListPageHtmlEx], node.NodeName, sb + "</ul>");
+            Write(node.NodeDir + "/index" + extension, node.NodeName, sb + "</ul>");
         }
         //首页:链接各节点的列表页
         public void CreatePageIndex()

@@ -86,15 +86,17 @@ namespace EvreTix.BLL
             if (!File.Exists(logoPath))
             {
                 File.WriteAllBytes(path, data);
-                return folder + fileName;
             }
-            using (Image source = Image.FromStream(new MemoryStream(data)))
-            using (Bitmap picture = new Bitmap(source))
-            using (Image logo = Image.FromFile(logoPath))
-            using (Graphics g = Graphics.FromImage(picture))
+            else
             {
-                g.DrawImage(logo, Math.Max(0, picture.Width - logo.Width), Math.Max(0, picture.Height - logo.Height), logo.Width, logo.Height);
-                picture.Save(path, source.RawFormat);
+                using (Image source = Image.FromStream(new MemoryStream(data)))
+                using (Bitmap picture = new Bitmap(source))
+                using (Image logo = Image.FromFile(logoPath))
+                using (Graphics g = Graphics.FromImage(picture))
+                {
+                    g.DrawImage(logo, Math.Max(0, picture.Width - logo.Width), Math.Max(0, picture.Height - logo.Height), logo.Width, logo.Height);
+                    picture.Save(path, source.RawFormat);
+                }
             }
             return folder + fileName;
         }
