@@ -154,7 +154,7 @@ namespace EvreTix.WebSite.Manage.Content
             string[] ydds = a.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < ydds.Length; i++)
             {
-                if (NodeID == DataConverter.CLng(ydds[i]))
+                if (nodeid == DataConverter.CLng(ydds[i]))
                 {
                     return true;
                 }
@@ -318,14 +318,13 @@ namespace EvreTix.WebSite.Manage.Content
                         if (SiteConfig.SiteOption.IsSaveRemoteImage && dr["FieldName"].ToString() == "content")
                         {
                             List<string> MyStrings = bfield.GetImgUrl(dwq);
-                            dwq = Page.Request.Form["txt_content"];
                             foreach (string str in MyStrings)
                             {
                                 string WatrlLogoPath = Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
                                 string xpath, spath;
                                 bfield.SaveGz(str, out xpath, out spath, this.ViewState["NodeDir"].ToString());
                                 string newstr = "";
-                                if (str.Substring(0, 7) == "http://" && !str.Contains(sUrl) && !str.Contains(SiteConfig.SiteInfo.SiteUrl))
+                                if (str.StartsWith("http://") && !str.Contains(sUrl) && !str.Contains(SiteConfig.SiteInfo.SiteUrl))
                                 {
                                     try
                                     {
@@ -587,6 +586,7 @@ namespace EvreTix.WebSite.Manage.Content
                 {
                     line = line + sr1.ReadLine();
                 }
+                sr1.Close();
                 newHTML = line;
                 return str[0] + "||||||" + newHTML;
             }

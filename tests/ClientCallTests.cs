@@ -28,8 +28,8 @@ namespace EvreTix.Tests
         {
             Assert.Equal("42", Answer("ServerMethod", "[21]"));
             Assert.Equal("\"新闻,公告,产品\"", Answer("getKey", "[]"));
-            Assert.Equal("true", Answer("checknode", "[\"1,2,\",0]"));
-            Assert.Equal("false", Answer("checknode", "[\"1,3,\",0]"));
+            Assert.Equal("true", Answer("checknode", "[\"1,2,\",2]"));
+            Assert.Equal("false", Answer("checknode", "[\"1,3,\",2]"));
             Assert.Equal("\",1,2,\"", Answer("GetParentTree", "[2]"));
             Assert.Equal("1", Answer("GetFriestNode", "[2]"));
             string file = Path.Combine(site.Root, "word");

@@ -63,7 +63,7 @@ namespace EvreTix.Tests
             site.Option("IsSaveRemoteImage", "true");
             try
             {
-                site.Add(2, "txtTitle", "远程图片", "txt_content", "<img src=\"" + remote + "a.png\"><img src=\"" + own + "\">");
+                site.Add(2, "txtTitle", "远程图片", "txt_content", "赌博<img src=\"" + remote + "a.png\"><img src=\"" + own + "\">");
             }
             finally
             {
@@ -71,7 +71,7 @@ namespace EvreTix.Tests
                 listener.Close();
             }
             string content = WebUtility.HtmlDecode(site.Scalar("select content from C_Article a join CommonModel c on a.ID=c.ItemID where Title='远程图片'").ToString());
-            Match saved = Regex.Match(content, "^<img src=\"/(UploadFiles/news/company/\\d{6}/\\w+\\.png)\"><img src=\"" + own + "\">$");
+            Match saved = Regex.Match(content, "^\\*\\*<img src=\"/(UploadFiles/news/company/\\d{6}/\\w+\\.png)\"><img src=\"" + own + "\">$");
             Assert.True(saved.Success, content);
             using (Bitmap picture = new Bitmap(Path.Combine(site.Root, saved.Groups[1].Value)))
             {
