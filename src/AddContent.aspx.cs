@@ -102,8 +102,6 @@ namespace EvreTix.WebSite.Manage.Content
                     btys_txt.Text = ds.Tables[0].Rows[4]["fieldalias"].ToString();
                     gx_time.Text = ds.Tables[0].Rows[13]["fieldalias"].ToString();
                 }
-                string str = "";
-                string str1 = System.Text.Encoding.GetEncoding("GBK").GetString(System.Text.Encoding.Default.GetBytes(str));
                 if (!Page.IsPostBack)
                 {
                     this.ModelID = DataConverter.CLng(Request.QueryString["ModelID"]);
@@ -409,9 +407,6 @@ namespace EvreTix.WebSite.Manage.Content
                 if (!string.IsNullOrEmpty(Tag))
                 {
                     string[] cuTag = Tag.Split(',');
-                    M_MultiNode s = new M_MultiNode();
-                    B_MultiNode dd = new B_MultiNode();
-                    s.N_ItemID = ID;
                     for (int i = 1; i < cuTag.Length - 1; i++)
                     {
                         //多节点
@@ -632,7 +627,6 @@ namespace EvreTix.WebSite.Manage.Content
         public void GetNo(int NodeID)
         {
             EvreTix.Model.M_Node node = bnode.GetNodeXML(NodeID);
-            int PNodeID = node.ParentID;
             if (DataConverter.CLng(node.ParentID) > 0)
             {
                 GetNo(node.ParentID);
@@ -649,7 +643,6 @@ namespace EvreTix.WebSite.Manage.Content
         #region 树状菜单
         private void treeViewBind(DataTable dts)
         {
-            B_Node bnode = new B_Node();
             TreeNode Big = new TreeNode();
             Big.Value = "0";
             Big.Text = SiteConfig.SiteInfo.SiteName;

@@ -16,7 +16,4 @@ namespace EvreTix.BLL
     public class B_AuditingState
     {
     }
-    public class B_MultiNode
-    {
-    }
 }

@@ -1,7 +1,0 @@
-namespace EvreTix.Model
-{
-    public class M_MultiNode
-    {
-        public int N_ItemID { get; set; }
-    }
-}
