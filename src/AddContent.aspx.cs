@@ -146,13 +146,12 @@ namespace EvreTix.WebSite.Manage.Content
                 function.WriteErrMsg("没有指定要添加内容的模型ID!");
             }
         }
-        public bool checknode(string bb, int nodeid)
+        public bool checknode(string nodeList, int nodeid)
         {
-            string a = bb;
-            string[] ydds = a.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < ydds.Length; i++)
+            string[] nodeIds = nodeList.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < nodeIds.Length; i++)
             {
-                if (nodeid == DataConverter.CLng(ydds[i]))
+                if (nodeid == DataConverter.CLng(nodeIds[i]))
                 {
                     return true;
                 }
