@@ -195,17 +195,17 @@ namespace EvreTix.WebSite.Manage.Content
                         if (dr["FieldType"].ToString() == "FileType")
                         {
                             string fc = dr["Content"].ToString();
-                            string[] ydds2 = fc.Split(new char[] { ',' });
-                            string zzz = ydds2[0];
-                            bool bbb = DataConverter.CBool(zzz.Split(new char[] { '=' })[1]);
-                            string xxx = ydds2[1];
-                            string xxx2 = xxx.Split(new char[] { '=' })[1];
-                            if (bbb == true && xxx2 != "")
+                            string[] settings = fc.Split(new char[] { ',' });
+                            string saveSizeSetting = settings[0];
+                            bool saveSize = DataConverter.CBool(saveSizeSetting.Split(new char[] { '=' })[1]);
+                            string sizeFieldSetting = settings[1];
+                            string sizeField = sizeFieldSetting.Split(new char[] { '=' })[1];
+                            if (saveSize == true && sizeField != "")
                             {
                                 DataRow tydr = addtabley.NewRow();
-                                tydr[0] = xxx2;
+                                tydr[0] = sizeField;
                                 tydr[1] = "FileSize";
-                                tydr[2] = Page.Request.Form["txt_" + xxx2];
+                                tydr[2] = Page.Request.Form["txt_" + sizeField];
                                 tydr[3] = dr["FieldAlias"];
                                 addtabley.Rows.Add(tydr);
                             }
@@ -213,22 +213,22 @@ namespace EvreTix.WebSite.Manage.Content
                         if (dr["FieldType"].ToString() == "MultiPicType")
                         {
                             string fc1 = dr["Content"].ToString();
-                            string[] ydds21 = fc1.Split(new char[] { ',' });
-                            string zzz1 = ydds21[0];
-                            bool bbb1 = DataConverter.CBool(zzz1.Split(new char[] { '=' })[1]);
-                            string xxx1 = ydds21[1];
-                            string xxx21 = xxx1.Split(new char[] { '=' })[1];
+                            string[] settings = fc1.Split(new char[] { ',' });
+                            string thumbSetting = settings[0];
+                            bool isThumb = DataConverter.CBool(thumbSetting.Split(new char[] { '=' })[1]);
+                            string thumbFieldSetting = settings[1];
+                            string thumbField = thumbFieldSetting.Split(new char[] { '=' })[1];
 
-                            if (bbb1 == true && xxx21 != "")
+                            if (isThumb == true && thumbField != "")
                             {
-                                if (DataConverter.CBool(dr["IsNotNull"].ToString()) == true && string.IsNullOrEmpty(Page.Request.Form["txt_" + xxx21]))
+                                if (DataConverter.CBool(dr["IsNotNull"].ToString()) == true && string.IsNullOrEmpty(Page.Request.Form["txt_" + thumbField]))
                                 {
                                     function.WriteErrMsg(dr["FieldAlias"].ToString() + "的缩略图不能为空!");
                                 }
                                 DataRow tydr = addtabley.NewRow();
-                                tydr[0] = xxx21;
+                                tydr[0] = thumbField;
                                 tydr[1] = "ThumbField";
-                                tydr[2] = Page.Request.Form["txt_" + xxx21];
+                                tydr[2] = Page.Request.Form["txt_" + thumbField];
                                 tydr[3] = dr["FieldAlias"];
                                 addtabley.Rows.Add(tydr);
                             }
@@ -237,18 +237,18 @@ namespace EvreTix.WebSite.Manage.Content
                         if (dr["FieldType"].ToString() == "Upload")
                         {
                             string fc2 = dr["Content"].ToString();
-                            string[] ydds22 = fc2.Split(new char[] { ',' });
-                            string zzz2 = ydds22[0];
-                            bool bbb2 = DataConverter.CBool(zzz2.Split(new char[] { '=' })[1]);
-                            string xxx2 = ydds22[1];
-                            string xxx22 = xxx2.Split(new char[] { '=' })[1];
+                            string[] settings = fc2.Split(new char[] { ',' });
+                            string saveSizeSetting = settings[0];
+                            bool saveSize = DataConverter.CBool(saveSizeSetting.Split(new char[] { '=' })[1]);
+                            string sizeFieldSetting = settings[1];
+                            string sizeField = sizeFieldSetting.Split(new char[] { '=' })[1];
 
-                            if (bbb2 == true && xxx22 != "")
+                            if (saveSize == true && sizeField != "")
                             {
                                 DataRow tydr = addtabley.NewRow();
-                                tydr[0] = xxx22;
+                                tydr[0] = sizeField;
                                 tydr[1] = "FileSize";
-                                tydr[2] = Page.Request.Form["txt_" + xxx22];
+                                tydr[2] = Page.Request.Form["txt_" + sizeField];
                                 tydr[3] = dr["FieldAlias"];
                                 addtabley.Rows.Add(tydr);
                             }
@@ -268,16 +268,16 @@ namespace EvreTix.WebSite.Manage.Content
                         ydr1[0] = dr["FieldName"].ToString();
                         string c = dr["FieldType"].ToString();
                         ydr1[1] = c;
-                        string dwq = Page.Request.Form["txt_" + dr["FieldName"].ToString()];
+                        string fieldValue = Page.Request.Form["txt_" + dr["FieldName"].ToString()];
                         if (c == "TextType" || c == "MultipleTextType" || c == "MultipleHtmlType" || c == "PullFileType")
                         {
-                            if (!string.IsNullOrEmpty(dwq))
+                            if (!string.IsNullOrEmpty(fieldValue))
                             {
                                 if (c == "MultipleHtmlType")
                                 {
-                                    needMark.Add(sll.ProcessSen(dwq));//标记所有HTML敏感词
+                                    needMark.Add(sll.ProcessSen(fieldValue));//标记所有HTML敏感词
                                 }
-                                dwq = sll.ProcessSen(dwq);
+                                fieldValue = sll.ProcessSen(fieldValue);
                             }
                         }
                         if (c == "GoogleMapType")
@@ -286,16 +286,16 @@ namespace EvreTix.WebSite.Manage.Content
                             {
                                 if (string.IsNullOrEmpty(Request.Cookies["Manage"]["Map"].ToString()))
                                 {
-                                    dwq = "0";
+                                    fieldValue = "0";
                                 }
                                 else
                                 {
-                                    dwq = Request.Cookies["Manage"]["Map"];
+                                    fieldValue = Request.Cookies["Manage"]["Map"];
                                 }
                             }
                             catch
                             {
-                                dwq = "0";
+                                fieldValue = "0";
                             }
                         }
                         //图表类的若为空,则默认为0
@@ -303,18 +303,18 @@ namespace EvreTix.WebSite.Manage.Content
                         {
                             if (Page.Request.Form[dr["FieldName"].ToString()] == null || Page.Request.Form[dr["FieldName"].ToString()] == "0")
                             {
-                                dwq = "0";
+                                fieldValue = "0";
                             }
                             else
                             {
-                                dwq = Page.Request.Form[dr["FieldName"].ToString()];
+                                fieldValue = Page.Request.Form[dr["FieldName"].ToString()];
                             }
                         }
                         string sUrl = HttpContext.Current.Request.Url.Authority.ToString();
                         string physicalUrl = Request.PhysicalApplicationPath;
                         if (SiteConfig.SiteOption.IsSaveRemoteImage && dr["FieldName"].ToString() == "content")
                         {
-                            List<string> MyStrings = bfield.GetImgUrl(dwq);
+                            List<string> MyStrings = bfield.GetImgUrl(fieldValue);
                             foreach (string str in MyStrings)
                             {
                                 string WatrlLogoPath = Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
@@ -326,17 +326,17 @@ namespace EvreTix.WebSite.Manage.Content
                                     try
                                     {
                                         newstr = bfield.downRemoteImg(Server.MapPath(spath), str.ToString(), xpath, spath, WatrlLogoPath);
-                                        dwq = dwq.Replace(str.ToString(), newstr);
+                                        fieldValue = fieldValue.Replace(str.ToString(), newstr);
                                     }
                                     catch (Exception)
                                     {
                                         newstr = str;
-                                        dwq = dwq.Replace(str.ToString(), newstr);
+                                        fieldValue = fieldValue.Replace(str.ToString(), newstr);
                                     }
                                 }
                             }
                         }
-                        ydr1[2] = Server.HtmlEncode(dwq);
+                        ydr1[2] = Server.HtmlEncode(fieldValue);
                         ydr1[3] = dr["FieldAlias"];
                         addtabley.Rows.Add(ydr1);
                     }
