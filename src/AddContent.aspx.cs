@@ -317,7 +317,7 @@ namespace EvreTix.WebSite.Manage.Content
                             List<string> MyStrings = bfield.GetImgUrl(fieldValue);
                             foreach (string str in MyStrings)
                             {
-                                string WatrlLogoPath = Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
+                                string WaterLogoPath = Request.PhysicalApplicationPath + WaterModuleConfig.WaterConfig.imgLogo;
                                 string xpath, spath;
                                 bfield.SaveGz(str, out xpath, out spath, this.ViewState["NodeDir"].ToString());
                                 string newstr = "";
@@ -325,7 +325,7 @@ namespace EvreTix.WebSite.Manage.Content
                                 {
                                     try
                                     {
-                                        newstr = bfield.downRemoteImg(Server.MapPath(spath), str.ToString(), xpath, spath, WatrlLogoPath);
+                                        newstr = bfield.downRemoteImg(Server.MapPath(spath), str.ToString(), xpath, spath, WaterLogoPath);
                                         fieldValue = fieldValue.Replace(str.ToString(), newstr);
                                     }
                                     catch (Exception)
@@ -482,12 +482,11 @@ namespace EvreTix.WebSite.Manage.Content
         {
             if (nodeinfo.Purview != null && nodeinfo.Purview != "")
             {
-                string ceshinvvv = nodeinfo.Purview;
-                ceshinvvv = "<Purview>" + ceshinvvv + "</Purview>";
-                XmlDocument fnt = new XmlDocument();
-                fnt.LoadXml(ceshinvvv);
-                string Ouamu = fnt.SelectSingleNode("//View").InnerText;
-                if (Ouamu != "" && Ouamu.ToLower() == "alluser")
+                string purview = "<Purview>" + nodeinfo.Purview + "</Purview>";
+                XmlDocument purviewXml = new XmlDocument();
+                purviewXml.LoadXml(purview);
+                string viewRole = purviewXml.SelectSingleNode("//View").InnerText;
+                if (viewRole != "" && viewRole.ToLower() == "alluser")
                 {
                     this.createnew = this.createnew;
                 }
@@ -504,10 +503,9 @@ namespace EvreTix.WebSite.Manage.Content
             XmlDocument xmlNV = new XmlDocument();
             xmlNV.LoadXml(cxml.ToString());
             xmlNV.Save(System.Web.HttpContext.Current.Server.MapPath("/Config/" + filename));
-            string adasss = "";
-            adasss = DateTime.Now.ToString();
-            AddRunlist dda = new AddRunlist();
-            dda.AddMake("/Config/" + filename, adasss);
+            string makeTime = DateTime.Now.ToString();
+            AddRunlist runlist = new AddRunlist();
+            runlist.AddMake("/Config/" + filename, makeTime);
         }
         protected void BtnBack_Click(object sender, EventArgs e)
         {
