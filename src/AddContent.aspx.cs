@@ -165,7 +165,7 @@ namespace EvreTix.WebSite.Manage.Content
             {
                 ModelID = DataConverter.CLng(this.HdnModel.Value);
                 NodeID = DataConverter.CLng(this.HdnNode.Value);
-                GetNodePreate(this.NodeID);
+                GetNodePurview(this.NodeID);
                 DataTable dt = bfield.GetModelFieldAllListT(ModelID).Tables[0];
                 DataTable addtabley = new DataTable();
                 addtabley.Columns.Add(new DataColumn("FieldName", typeof(string)));
@@ -468,17 +468,17 @@ namespace EvreTix.WebSite.Manage.Content
             return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
         //获取节点及父节点信息
-        private void GetNodePreate(int prentid)
+        private void GetNodePurview(int prentid)
         {
             EvreTix.Model.M_Node nodeinfo = bnode.GetNodeXML(prentid);
-            this.GetMethod(nodeinfo);
+            this.GetPurview(nodeinfo);
             if (nodeinfo.ParentID > 0)
             {
-                GetNodePreate(nodeinfo.ParentID);
+                GetNodePurview(nodeinfo.ParentID);
             }
         }
         //得到栏目功能权限信息
-        private void GetMethod(EvreTix.Model.M_Node nodeinfo)
+        private void GetPurview(EvreTix.Model.M_Node nodeinfo)
         {
             if (nodeinfo.Purview != null && nodeinfo.Purview != "")
             {
