@@ -87,7 +87,7 @@ namespace EvreTix.WebSite.Manage.Content
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            function.AccessRulo();
+            function.AccessRule();
             buser.CheckIsLogin();
             DataSet ds = new DataSet();
             //-------读取模型信息

@@ -6,7 +6,7 @@ namespace EvreTix.Common
     public static class function
     {
         //管理页访问规则:配置中拒绝的IP不得访问,列表为空时全部放行
-        public static void AccessRulo()
+        public static void AccessRule()
         {
             string ip = HttpContext.Current.Request.UserHostAddress;
             foreach (string refused in SiteConfig.SiteOption.RefusedIP.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
